@@ -1,0 +1,5 @@
+using LegionConflict;
+
+
+// Top-level entry point; Run owns the loop until the window closes.
+new LegionConflictGame().Run();
