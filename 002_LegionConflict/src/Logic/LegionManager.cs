@@ -340,9 +340,10 @@ namespace LegionConflict.Logic
 
             attack.AttackFinished -= CurrentAttackOnAttackFinished;
 
-            // move source to that position in enemy 2dim array
-            var row = (int)((attack.Position.Y - Position.Y) / _gameSettings.BlockSize.Y);
-            var col = (int)((attack.Position.X - Position.X) / _gameSettings.BlockSize.X);
+            // move source to that position in enemy 2dim array; rounded, because an attack stops a
+            // few pixels past a cell's edge, which truncation counts one cell too far going left
+            var row = (int)MathF.Round((attack.Position.Y - Position.Y) / _gameSettings.BlockSize.Y);
+            var col = (int)MathF.Round((attack.Position.X - Position.X) / _gameSettings.BlockSize.X);
             // An attack that ends outside the grid, such as one that flew on toward the leader,
             // moves nobody.
             if (row >= 0 && col >= 0 && row < _enemies.GetLength(0) && col < _enemies.GetLength(1))
