@@ -54,15 +54,8 @@ public struct Vector3f
     public float Y;
     public float Z;
 
-    public Vector3f(float x, float y, float z)
-    {
-        X = x;
-        Y = y;
-        Z = z;
-    }
-
-    public static Vector3f operator +(Vector3f a, Vector3f b) => new(a.X + b.X, a.Y + b.Y, a.Z + b.Z);
-    public static Vector3f operator *(float f, Vector3f v) => new(v.X * f, v.Y * f, v.Z * f);
+    public static Vector3f operator +(Vector3f a, Vector3f b) => new() { X = a.X + b.X, Y = a.Y + b.Y, Z = a.Z + b.Z };
+    public static Vector3f operator *(float f, Vector3f v) => new() { X = v.X * f, Y = v.Y * f, Z = v.Z * f };
 }
 
 [StructLayout(LayoutKind.Sequential)]
