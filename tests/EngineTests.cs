@@ -41,9 +41,10 @@ public class EngineTests
         sprite.Update(1.5f); // speed 3 over 1.5 s: frame 4 of row 2
 
         Assert.Equal(new IntRect(32, 32, 8, 16), sprite.TextureRect);
-        var vertical = new AnimatedSprite(new Texture(CharacterSheet), 4, 4, 2, horizontal: false) { CurrentAnimation = 1 };
+        // Two columns of four frames each: the animations are the columns.
+        var vertical = new AnimatedSprite(new Texture(CharacterSheet), 2, 4, 2, horizontal: false) { CurrentAnimation = 1 };
         vertical.Update(1.5f); // frame 3 of column 1
-        Assert.Equal(new IntRect(16, 48, 16, 16), vertical.TextureRect);
+        Assert.Equal(new IntRect(32, 48, 32, 16), vertical.TextureRect);
     }
 
     [Fact]

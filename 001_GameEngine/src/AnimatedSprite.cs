@@ -68,10 +68,10 @@ public class AnimatedSprite : Sprite
         // Frame size is the texture size divided by the tile counts, e.g. a 256x128 texture with
         // tilingX 8 and tilingY 4 gives 32x32 frames; integer division drops any remainder pixels.
         TextureRect = new IntRect(0, 0, (int)(Texture.Size.X/tilingX), (int)(Texture.Size.Y/tilingY));
-        // One entry per row, each holding tilingX frames, so the CurrentAnimation range check
-        // below depends on tilingY even when horizontal is false.
-        AnimationFrameCounts = new int[tilingY];
-        Array.Fill(AnimationFrameCounts, (int)tilingX);
+        // One entry per animation: rows holding tilingX frames, or with horizontal false, columns
+        // holding tilingY frames.
+        AnimationFrameCounts = new int[horizontal ? tilingY : tilingX];
+        Array.Fill(AnimationFrameCounts, (int)(horizontal ? tilingX : tilingY));
         // Assigned through the properties so both validations run; a bad argument throws from the
         // constructor.
         AnimationSpeed = animationSpeed;
