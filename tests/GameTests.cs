@@ -59,6 +59,11 @@ public class GameTests
         Assert.DoesNotContain(hand, card => card.IsSelected);
         game.WaitForHand();
         Assert.Single(hand, card => card.IsHovered);
+
+        // At 50 frames a second the drawn card moves 8 px a frame, more than twice the 3.2 px in
+        // which its flight ends, and still lands.
+        game.Play(UpgradeCardType.CreateDefenseUpgrader(TestGame.Settings, game.Player, 1));
+        game.WaitForHand(1 / 50f);
     }
 
     [Fact]

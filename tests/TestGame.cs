@@ -53,12 +53,12 @@ internal sealed class TestGame : LegionConflictGame, IDisposable
         Update(Frame);
     }
 
-    public void RunUntil(Func<bool> done, int maxFrames = 1200)
+    public void RunUntil(Func<bool> done, int maxFrames = 1200, float frameTime = Frame)
     {
         for (var frame = 0; !done(); frame++)
         {
             Assert.True(frame < maxFrames, "timed out");
-            Update(Frame);
+            Update(frameTime);
         }
     }
 
@@ -78,7 +78,7 @@ internal sealed class TestGame : LegionConflictGame, IDisposable
     }
 
     /// <summary>Until the new card has landed and the hand takes keys again.</summary>
-    public void WaitForHand() => RunUntil(() => Cards.Selector.Active && Hand.Count == 3);
+    public void WaitForHand(float frameTime = Frame) => RunUntil(() => Cards.Selector.Active && Hand.Count == 3, frameTime: frameTime);
 
     private static T Field<T>(object owner, string name) =>
         (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(owner)!;

@@ -71,11 +71,12 @@ public class Deck : GameObject
         if (_drawingCard is null)
             return;
 
-        // The card moves at a constant 400 px/s toward the target.
-        _drawingCard.Position += Utils.Normalize(_finalCardPosition!.Value - _drawingCard.Position) * DrawingCardSpeed * deltaTime;
+        // The card moves at a constant 400 px/s toward the target; the last step stops on it, so
+        // a step longer than the finish distance cannot overshoot.
+        _drawingCard.Position += Utils.Normalize(_finalCardPosition!.Value - _drawingCard.Position) *
+                                 MathF.Min(DrawingCardSpeed * deltaTime, Utils.Distance(_drawingCard.Position, _finalCardPosition.Value));
 
-        // Finishes within about 3.2 px, since the squared distance must be under 10. A step larger
-        // than that on a slow frame could overshoot and oscillate.
+        // Finishes within about 3.2 px, since the squared distance must be under 10.
         if (Utils.SqrMagnitude(_drawingCard.Position - _finalCardPosition.Value) < 10)
         {
             DrawAnimationFinished?.Invoke(_drawingCard);
