@@ -125,6 +125,8 @@ public class GameTests
         game.Play(TestGame.AttackCard(game.Player, 3, 7), Keyboard.Key.Enter);
         game.RunUntil(() => won);
 
+        // In the last row the attack turns toward the leader, who stands right of the player's column.
+        Assert.True(game.Player.Position.X > game.Cell(0, 3).X);
         Assert.False(game.BattleRuns);
         Assert.True(game.BattleDrawn);
         game.RunUntil(() => !game.BattleDrawn, 150);

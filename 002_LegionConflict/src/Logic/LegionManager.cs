@@ -232,7 +232,7 @@ namespace LegionConflict.Logic
                 attack.Update(deltaTime);
 
                 // if at target, should go toward leader
-                if (attack.Position.Y + _gameSettings.BlockSize.Y > _gameSettings.BlockSize.Y * _numbersInRow)
+                if (attack.Position.Y - Position.Y + _gameSettings.BlockSize.Y > _gameSettings.BlockSize.Y * _rows)
                 {
                     attack.Direction = Utils.Normalize(_leader.Position - attack.Position);
                     attack.Target = _leader.Position;
