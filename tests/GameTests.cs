@@ -86,7 +86,8 @@ public class GameTests
         using var game = new TestGame();
         game.Strikers.Clear();
 
-        game.Play(TestGame.AttackCard(game.Player, 1, 2), Keyboard.Key.D, Keyboard.Key.S, Keyboard.Key.Enter);
+        var card = TestGame.AttackCard(game.Player, 1, 2);
+        game.Play(card, Keyboard.Key.D, Keyboard.Key.S, Keyboard.Key.Enter);
         game.WaitForHand();
 
         var grid = game.Grid;
@@ -95,6 +96,13 @@ public class GameTests
         Assert.Same(game.Player, grid[2, 3]);
         Assert.Equal(game.Cell(2, 3), game.Player.Position);
         Assert.NotNull(grid[0, 4]);
+
+        // The same card played again attacks once: the knight below takes one hit.
+        var knight = grid[3, 3]!;
+        game.Strikers.Clear();
+        game.Play(card, Keyboard.Key.Enter);
+        game.WaitForHand();
+        Assert.Equal(2, knight.Defense);
     }
 
     [Fact]

@@ -278,10 +278,11 @@ namespace LegionConflict.Logic
             {
                 // attacks need a selection anyway
                 _currentSelector = attackCard.Selector;
-                // A new handler is added each time this card is played, so a reused card's
-                // selector fires every handler added so far.
-                _currentSelector.SelectionFinished += () =>
+                // The handler removes itself when it runs, so a card played again attacks once.
+                Action? onSelectionFinished = null;
+                _currentSelector.SelectionFinished += onSelectionFinished = () =>
                 {
+                    attackCard.Selector.SelectionFinished -= onSelectionFinished;
                     // create attack in the selected direction
                     if (attackCard == null) throw new AccessViolationException("AttackCard is null but attackcard selection is finished");
                     if (attackCard.SelectedDirection == null) throw new AccessViolationException("Attack has no direction after selection is finisehd");
