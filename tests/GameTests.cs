@@ -109,17 +109,39 @@ public class GameTests
     public void EnemyTurn_MarkedEnemiesStrikeOneBlockDownAndMoveThere()
     {
         using var game = new TestGame();
-        var striker = game.Grid[0, 5]!;
+        var grid = game.Grid;
+        var striker = grid[0, 5]!;
+        var struck = grid[1, 5]!;
         game.Strikers.Clear();
-        game.Strikers.Add(striker);
+        game.Strikers.AddRange(new[] { striker, striker }); // picked twice, it still strikes once
 
         game.Play(UpgradeCardType.CreateDefenseUpgrader(TestGame.Settings, game.Player, 1));
         game.WaitForHand();
 
-        Assert.Null(game.Grid[0, 5]);
-        Assert.Same(striker, game.Grid[1, 5]);
+        Assert.Null(grid[0, 5]);
+        Assert.Same(striker, grid[1, 5]);
         Assert.Equal(game.Cell(1, 5), striker.Position);
         Assert.Equal(6, game.Strikers.Count);
+
+        // The enemy that strike killed strikes no more, though it was marked.
+        var below = grid[2, 5];
+        game.Strikers.Clear();
+        game.Strikers.Add(struck);
+        game.Play(UpgradeCardType.CreateDefenseUpgrader(TestGame.Settings, game.Player, 1));
+        game.WaitForHand();
+        Assert.Same(striker, grid[1, 5]);
+        Assert.Same(below, grid[2, 5]);
+
+        // With only the player and a last-row enemy left, that enemy is picked to strike.
+        var last = grid[6, 0]!;
+        for (var row = 0; row < 7; row++)
+            for (var col = 0; col < 8; col++)
+                if (grid[row, col] != game.Player && grid[row, col] != last)
+                    grid[row, col] = null;
+        game.Strikers.Clear();
+        var played = Task.Run(() => game.Play(UpgradeCardType.CreateDefenseUpgrader(TestGame.Settings, game.Player, 1)));
+        Assert.True(played.Wait(10000), "picking the strikers hangs");
+        Assert.All(game.Strikers, enemy => Assert.Same(last, enemy));
     }
 
     [Fact]

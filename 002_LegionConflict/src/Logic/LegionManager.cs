@@ -206,9 +206,8 @@ namespace LegionConflict.Logic
             // enemies are left.
             while (enemy == null || enemy == _player)
             {
-                // The upper bound of Next is exclusive, so the last row is never picked; columns
-                // cover the whole width.
-                row = s_random.Next(0, _rows - 1);
+                // The upper bound of Next is exclusive, so rows and columns cover the whole grid.
+                row = s_random.Next(0, _rows);
                 col = s_random.Next(0, _numbersInRow);
                 enemy = _enemies[row, col];
             }
@@ -312,10 +311,11 @@ namespace LegionConflict.Logic
             CalculateNextAttackingEnemies();
         }
 
-        // the enemies chosen for this turn attack one block downward
+        // the enemies chosen for this turn attack one block downward; an enemy picked twice
+        // strikes once, and one killed since it was picked not at all
         private void PerformEnemyAttack()
         {
-            foreach (var enemy in _nextAttackingEnemies)
+            foreach (var enemy in _nextAttackingEnemies.Distinct().Where(enemy => enemy.Defense > 0))
             {
                 var attack = new Attack(_gameSettings.BlockSize, new Vector2f(0, 1), enemy.Position + new Vector2f(0, 1) * 1 * _gameSettings.BlockSize.X, enemy);
                 attack.Initialize();
