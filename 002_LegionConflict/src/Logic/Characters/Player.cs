@@ -75,7 +75,7 @@ namespace LegionConflict.Logic.Characters
             {
                 // The circle's radius is half a block times ShieldScale, so the shield reaches
                 // past the block.
-                window.DrawCircle(position + new Vector2f(_blockSize.X / 2, _blockSize.Y / 2 * _scale),
+                window.DrawCircle(position + new Vector2f(_blockSize.X / 2, _blockSize.Y / 2),
                     (int)(_blockSize.X / 2 * _scale), _color);
             }
         }
