@@ -37,6 +37,7 @@ public class GameTests
     public void Hand_KeysMoveTheHighlightAndThePlayedCardIsReplacedFromTheDeck()
     {
         using var game = new TestGame();
+        game.Strikers.Clear();
         var hand = game.Hand;
         Assert.Equal(3, hand.Count);
         Assert.True(hand[0].IsHovered);
@@ -62,8 +63,19 @@ public class GameTests
 
         // At 50 frames a second the drawn card moves 8 px a frame, more than twice the 3.2 px in
         // which its flight ends, and still lands.
+        game.Strikers.Clear();
         game.Play(UpgradeCardType.CreateDefenseUpgrader(TestGame.Settings, game.Player, 1));
         game.WaitForHand(1 / 50f);
+
+        // Enter on another card while the played one rises plays nothing more.
+        game.Strikers.Clear();
+        foreach (var card in hand)
+            card.Type = UpgradeCardType.CreateDefenseUpgrader(TestGame.Settings, game.Player, 1);
+        game.Press(Keyboard.Key.Enter);
+        game.Press(Keyboard.Key.D);
+        game.Press(Keyboard.Key.Enter);
+        game.RunUntil(() => hand.Count < 3);
+        game.WaitForHand();
     }
 
     [Fact]

@@ -68,6 +68,9 @@ public class CardSelector : GameObject, ISelector
         {
             new Sound(AssetManager.Instance.Sounds["sound:collect"]) { Volume = 25 }.Play();
             _cards[_selectedCardIndex].IsSelected = true;
+            // Takes no further selection until the game turns it back on once the card's effect
+            // is done; the field keeps the rising card hovered.
+            _active = false;
             
             SelectionFinished?.Invoke();
         }
