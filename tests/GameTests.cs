@@ -135,7 +135,7 @@ public class GameTests
         Assert.Equal(game.Cell(1, 5), striker.Position);
         Assert.Equal(6, game.Strikers.Count);
 
-        // The enemy that strike killed strikes no more, though it was marked.
+        // An enemy killed by that strike strikes no more, though it was marked.
         var below = grid[2, 5];
         game.Strikers.Clear();
         game.Strikers.Add(struck);
