@@ -30,10 +30,7 @@ namespace LegionConflict
 
         public static class Weapons
         {
-            /// <summary>
-            /// The identifier is spelt Axt while the key is axe; code refers to the identifier.
-            /// </summary>
-            public const string Axt = "weapon:axe";
+            public const string Axe = "weapon:axe";
         }
 
         public static class Music

@@ -11,7 +11,7 @@ namespace LegionConflict.Cards
     {
         private static readonly Color s_unhoveredColor = new (120, 120, 120);
         private readonly Sprite _sprite = new();
-        private byte _transparent = 255;
+        private byte _alpha = 255;
         private readonly Text _amountText = new();
         private bool _isSelected = false;
         private bool _isHovered = false;
@@ -116,14 +116,14 @@ namespace LegionConflict.Cards
             Position = Utils.Lerp(Position, _targetPosition, .1f);
             // Fades 10 alpha steps per frame, so the card is fully transparent after about 26
             // frames unless the move ends sooner.
-            _transparent = (byte)Math.Max(0, _transparent - 10);
-            _sprite.Color = _sprite.Color with { A = _transparent };
+            _alpha = (byte)Math.Max(0, _alpha - 10);
+            _sprite.Color = _sprite.Color with { A = _alpha };
             // The move ends once the card is within about 3.2 pixels of its target.
             if (Utils.SqrMagnitude(Position - _targetPosition) < 10)
             {
                 SelectionMovementFinished?.Invoke(this);
-                _transparent = 255;
-                _sprite.Color = _sprite.Color with { A = _transparent };
+                _alpha = 255;
+                _sprite.Color = _sprite.Color with { A = _alpha };
                 // The card is left raised and fully opaque; whoever handles the event decides
                 // where it goes next.
                 IsSelected = false;

@@ -26,7 +26,7 @@ public class Attack : GameObject
     private readonly Vector2f _blockSize;
     private readonly Sprite _sprite;
     private bool _finished;
-    private Vector2f _positionOfActualBlock;
+    private Vector2f _positionOfCurrentBlock;
     private Vector2f _startPosition;
 
     public Attack(Vector2f blockSize, Vector2f direction, Vector2f target, Character attackSource)
@@ -37,7 +37,7 @@ public class Attack : GameObject
         Target = target;
         AttackSource = attackSource;
         // The attack starts at the source, which also fixes the distance origin.
-        _startPosition = _positionOfActualBlock = Position = attackSource.Position;
+        _startPosition = _positionOfCurrentBlock = Position = attackSource.Position;
     }
 
     public override void Initialize()
@@ -70,9 +70,9 @@ public class Attack : GameObject
         _sprite.Position = Position += Direction * AttackSpeed * deltaTime;
         // Tracks the last whole block passed; only the X block size is compared, so blocks are
         // assumed square.
-        if (Utils.Magnitude(Position - _positionOfActualBlock) > _blockSize.X)
+        if (Utils.Magnitude(Position - _positionOfCurrentBlock) > _blockSize.X)
         {
-            _positionOfActualBlock += new Vector2f(Direction.X * _blockSize.X, Direction.Y * _blockSize.Y);
+            _positionOfCurrentBlock += new Vector2f(Direction.X * _blockSize.X, Direction.Y * _blockSize.Y);
         }
         
         // Squared distances avoid a square root while keeping the same ordering.
@@ -82,7 +82,7 @@ public class Attack : GameObject
             AttackFinished?.Invoke(this);
             _finished = true;
             // Snaps the attacker to a block boundary so it stays aligned to the grid.
-            AttackSource.Position = _positionOfActualBlock;
+            AttackSource.Position = _positionOfCurrentBlock;
         }
     }
 
@@ -95,7 +95,7 @@ public class Attack : GameObject
         AttackSource.LookToward(new Vector2f(0, 1));
         AttackFinished?.Invoke(this);
         _finished = true;
-        AttackSource.Position = _positionOfActualBlock;
+        AttackSource.Position = _positionOfCurrentBlock;
     }
 
     public override void Draw(RenderWindow window)
