@@ -25,11 +25,8 @@ namespace GameEngine
 
         public static void Deconstruct(this Vector2f v, out float x, out float y)
         {
-            var xVal = v.X;
-            var yVal = v.Y;
-
-            x = xVal;
-            y = yVal;
+            x = v.X;
+            y = v.Y;
         }
 
         /// <summary>

@@ -23,8 +23,7 @@ namespace LegionConflict.Cards
             set
             {
                 _type = value;
-                var tex = GetCardTypeTexture(Type);
-                _sprite.Texture = tex;
+                _sprite.Texture = GetCardTypeTexture(Type);
                 _amountText.DisplayedString = Type.CardText;
             }
         }
@@ -68,8 +67,7 @@ namespace LegionConflict.Cards
 
         public override void Initialize()
         {
-            var tex = GetCardTypeTexture(Type);
-            _sprite.Texture = tex;
+            _sprite.Texture = GetCardTypeTexture(Type);
             _sprite.Position = Position;
             _sprite.Color = s_unhoveredColor;
 
@@ -96,7 +94,7 @@ namespace LegionConflict.Cards
         private static Texture GetCardTypeTexture(CardType cardType)
         {
             // first find attack texture, otherwise we know its a upgrader
-            var tex = cardType switch
+            return cardType switch
             {
                 AttackCardType => AssetManager.Instance.Textures["card:attack"],
                 UpgradeCardType { TargetProperty: nameof(ICharacter.Protection) } =>
@@ -105,7 +103,6 @@ namespace LegionConflict.Cards
                     AssetManager.Instance.Textures["card:defense"],
                 _ => AssetManager.Instance.Textures["card:simple"]
             };
-            return tex;
         }
 
         public override void Update(float deltaTime)

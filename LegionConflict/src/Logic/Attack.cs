@@ -42,8 +42,7 @@ public class Attack : GameObject
 
     public override void Initialize()
     {
-        var texture = AssetManager.Instance.Textures["weapon:axe"];
-        _sprite.Texture = texture;
+        _sprite.Texture = AssetManager.Instance.Textures["weapon:axe"];
         var initialBounds = _sprite.GetGlobalBounds();
         
         // The axe is rotated for sideways directions: left turns 90, right -90.

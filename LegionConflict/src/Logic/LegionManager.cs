@@ -153,11 +153,8 @@ namespace LegionConflict.Logic
                     var attacksSnapshot = new List<(Attack, AttackCardType)>(_currentAttacks);
 
                     // we check attacks that are created
-                    foreach (var item in attacksSnapshot)
+                    foreach (var (attack, attackType) in attacksSnapshot)
                     {
-                        var attack = item.Item1;
-                        var attackType = item.Item2;
-
                         // an attack never hits its own source
                         if (enemy == null || attack.AttackSource == enemy) continue;
 
@@ -225,9 +222,8 @@ namespace LegionConflict.Logic
             var currentAttacksSnapshot = new List<(Attack, AttackCardType)>(_currentAttacks);
 
             // update attacks
-            foreach (var item in currentAttacksSnapshot)
+            foreach (var (attack, _) in currentAttacksSnapshot)
             {
-                var attack = item.Item1;
                 attack.Update(deltaTime);
 
                 // if at target, should go toward leader
@@ -317,7 +313,7 @@ namespace LegionConflict.Logic
         {
             foreach (var enemy in _nextAttackingEnemies.Distinct().Where(enemy => enemy.Defense > 0))
             {
-                var attack = new Attack(_gameSettings.BlockSize, new Vector2f(0, 1), enemy.Position + new Vector2f(0, 1) * 1 * _gameSettings.BlockSize.X, enemy);
+                var attack = new Attack(_gameSettings.BlockSize, new Vector2f(0, 1), enemy.Position + new Vector2f(0, 1) * _gameSettings.BlockSize.X, enemy);
                 attack.Initialize();
                 attack.AttackFinished += CurrentAttackOnAttackFinished;
                 // Each enemy strike gets its own attack type with no directions, damage 1, range
